@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour beyond the base manager.
+/// </summary>
+public class Level4Manager : BaseLevelManager
+{
+
+}
