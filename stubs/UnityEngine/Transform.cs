@@ -1,0 +1,99 @@
+// Stand-in for the Unity engine's Transform and RectTransform (Unity is not on this machine).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        Transform _parent;
+        internal readonly List<Transform> children = new List<Transform>();
+
+        public Vector3 localPosition { get; set; }
+        public Vector3 localScale { get; set; } = Vector3.one;
+        public Vector3 localEulerAngles { get; set; }
+
+        public Transform parent { get { return _parent; } set { SetParent(value); } }
+        public Transform root { get { return _parent == null ? this : _parent.root; } }
+        public int childCount { get { return children.Count; } }
+
+        public Vector3 position
+        {
+            get { return _parent == null ? localPosition : _parent.position + Vector3.Scale(_parent.lossyScale, localPosition); }
+            set { localPosition = _parent == null ? value : Divide(value - _parent.position, _parent.lossyScale); }
+        }
+        public Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
+        public Vector3 eulerAngles
+        {
+            get { return _parent == null ? localEulerAngles : _parent.eulerAngles + localEulerAngles; }
+            set { localEulerAngles = _parent == null ? value : value - _parent.eulerAngles; }
+        }
+        public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
+        public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
+
+        static Vector3 Divide(Vector3 a, Vector3 b)
+        {
+            return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
+        }
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if ((object)p == _parent) return;
+            bool wasActive = gameObject.activeInHierarchy;
+            Vector3 pos = position, scale = lossyScale, euler = eulerAngles;
+            if (_parent != null) _parent.children.Remove(this);
+            _parent = p;
+            if (p != null) p.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = pos;
+                localScale = p == null ? scale : Divide(scale, p.lossyScale);
+                eulerAngles = euler;
+            }
+            if (wasActive != gameObject.activeInHierarchy) gameObject.Propagate(!wasActive);
+        }
+
+        public Transform Find(string path)
+        {
+            Transform t = this;
+            foreach (string part in path.Split('/'))
+            {
+                t = t.children.Find(c => c.name == part);
+                if (t == null) return null;
+            }
+            return t;
+        }
+
+        public Transform GetChild(int index) { return children[index]; }
+        public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
+        public void SetSiblingIndex(int index)
+        {
+            if (_parent == null) return;
+            _parent.children.Remove(this);
+            _parent.children.Insert(Mathf.Clamp(index, 0, _parent.children.Count), this);
+        }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+        public bool IsChildOf(Transform p)
+        {
+            for (Transform t = this; t != null; t = t._parent) if (t == p) return true;
+            return false;
+        }
+
+        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+    }
+
+    public sealed class RectTransform : Transform
+    {
+        public Vector2 sizeDelta { get; set; }
+        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchoredPosition
+        {
+            get { return new Vector2(localPosition.x, localPosition.y); }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
+        public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+    }
+}

@@ -1,0 +1,52 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from a clean engine, empty PlayerPrefs and the game's static state as
+/// at launch, then loads the scene where its job starts through the example's scene table.</summary>
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        Random.InitState(1);
+        Engine.SceneBuilder = Scenes.Build;
+        AppConfigs.levelNum = 5;
+        AppConfigs.levelCount = 0;
+        AppConfigs.isFinish = false;
+        AppConfigs.showParticle = false;
+        LoadingSceneManager.nextScene = "map";
+        LoadingSceneManager.time = 4.8f;
+    }
+
+    protected static void Load(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        Engine.Frame();
+    }
+
+    protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+    protected static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        Assert.True(go != null, "no active object at " + path);
+        return go;
+    }
+
+    protected static bool Logged(string line)
+    {
+        return Engine.Log.Any(l => l.Contains(line));
+    }
+
+    /// <summary>Runs frames until the scene is active, at most the given seconds.</summary>
+    protected static void RunUntilScene(string scene, float seconds = 20)
+    {
+        for (float t = 0; t < seconds && Scene != scene; t += 1f / 60f) Engine.Frame();
+        Assert.Equal(scene, Scene);
+    }
+}
