@@ -93,6 +93,22 @@ public static partial class Scenes
         return collider;
     }
 
+    /// <summary>A level's side list under its controller: viewport, content, and an item (Image and
+    /// ScrollViewItem) for each name, 150 apart from the top; it rests off screen left, as the
+    /// controller slides it in by 138. The second list has a "back" button.</summary>
+    static TouchScrollRect List(GameObject parent, string name, bool back, params string[] items)
+    {
+        GameObject go = Obj(parent, name, -440, 0, 150, 900);
+        TouchScrollRect list = go.AddComponent<TouchScrollRect>();
+        list.horizontal = false;
+        list.viewport = (RectTransform)Obj(go, "viewport", 0, 0, 150, 900).transform;
+        list.content = (RectTransform)Obj(list.viewport.gameObject, "content", 0, 0, 150, 150 * items.Length).transform;
+        for (int i = 0; i < items.Length; i++)
+            Img(list.content.gameObject, items[i], 0, 375 - 150 * i, 120, 120).gameObject.AddComponent<ScrollViewItem>();
+        if (back) Img(go, "back", 0, 500, 80, 80).gameObject.AddComponent<Button>();
+        return list;
+    }
+
     static GameObject[] Objs(params GameObject[] objects)
     {
         return objects;

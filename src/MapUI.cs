@@ -120,7 +120,7 @@ public class MapUI : BaseLayer
 		if (!isRateUs && Input.GetMouseButtonDown (0)) {
 			foreach (Image level in levels) {
 
-				if (SingleTon<GameHelper>.Instance.isPointInRect (Input.mousePosition, level)) {
+				if (SingleTon<GameHelper>.Instance.isPointInRect (Input.mousePosition, level, false)) {
 
 					if (!level.raycastTarget)
 						continue;

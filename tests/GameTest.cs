@@ -23,10 +23,11 @@ public abstract class GameTest
         LoadingSceneManager.time = 4.8f;
     }
 
+    /// <summary>Loads the scene and runs a few frames: its scripts start and its art is loaded.</summary>
     protected static void Load(string scene)
     {
         SceneManager.LoadScene(scene);
-        Engine.Frame();
+        Engine.Run(0.05f);
     }
 
     protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
@@ -43,10 +44,12 @@ public abstract class GameTest
         return Engine.Log.Any(l => l.Contains(line));
     }
 
-    /// <summary>Runs frames until the scene is active, at most the given seconds.</summary>
+    /// <summary>Runs frames until the scene is active, at most the given seconds, then one more so its
+    /// scripts start.</summary>
     protected static void RunUntilScene(string scene, float seconds = 20)
     {
         for (float t = 0; t < seconds && Scene != scene; t += 1f / 60f) Engine.Frame();
         Assert.Equal(scene, Scene);
+        Engine.Frame();
     }
 }

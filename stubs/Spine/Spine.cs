@@ -118,6 +118,9 @@ namespace Spine
         public event AnimationState.TrackEntryDelegate Complete;
 
         internal void RaiseComplete() { if (Complete != null) Complete(this); }
+
+        // As Spine's: the animation's name.
+        public override string ToString() { return animation; }
     }
 
     public class AnimationState
@@ -130,6 +133,8 @@ namespace Spine
         internal AnimationState(System.Func<string, float> lengthOf) { this.lengthOf = lengthOf; }
 
         public event TrackEntryDelegate Complete;
+
+        public TrackEntry GetCurrent(int trackIndex) { return tracks.TryGetValue(trackIndex, out var e) ? e : null; }
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {

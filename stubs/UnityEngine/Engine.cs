@@ -72,6 +72,8 @@ namespace UnityEngine
             SceneManager.Clear();
             Resources.cache.Clear();
             Application.quitRequested = false;
+            Application.platform = RuntimePlatform.Android;
+            AndroidJavaObject.Statics.Clear();
             frame = 0;
             time = 0;
             Time.time = 0;

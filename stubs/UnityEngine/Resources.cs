@@ -173,7 +173,7 @@ namespace UnityEngine
         static readonly object Skip = new object();
         static readonly Assembly Stubs = typeof(Object).Assembly;
 
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             GameObject src = original is Component c ? c.gameObject : (GameObject)original;
             var map = new Dictionary<Object, Object>();
@@ -181,7 +181,6 @@ namespace UnityEngine
             foreach (var kv in map)
                 if (kv.Key is Component from && !(from is Transform)) CopyFields(from, kv.Value, map, typeof(Component));
             copy.name = src.name + "(Clone)";
-            if (parent != null) copy.transform.SetParent(parent, false);
             if (src.activeSelf) copy.SetActive(true);
             return map[original];
         }
