@@ -446,8 +446,8 @@ public class LevelController : BaseLayer
         // the image is destroyed from whichever fires.
         moveSprite.OnTweenOverAction += obj =>
         {
-            Destroy(moveSprite.gameObject);
-            this.moveSprite = null;
+            Destroy(obj.gameObject);
+            if (this.moveSprite == obj) this.moveSprite = null;
         };
         CollisionTriggerTool cmp = moveSprite.GetComponent<CollisionTriggerTool>();
         cmp.layerPath = "Canvas/collisionLayer";
@@ -486,8 +486,8 @@ public class LevelController : BaseLayer
             this.moveSprite.BackPosition();
             moveSprite.OnTweenOverAction += obj => 
             {
-                Destroy(moveSprite.gameObject);
-                this.moveSprite = null;
+                Destroy(obj.gameObject);
+                if (this.moveSprite == obj) this.moveSprite = null;
             };
         }
     }

@@ -7,7 +7,7 @@ using Xunit;
 
 /// <summary>Each test starts from a clean engine, empty PlayerPrefs and the game's static state as
 /// at launch, then loads the scene where its job starts through the example's scene table.</summary>
-public abstract class GameTest
+public abstract class GameTest : System.IDisposable
 {
     protected GameTest()
     {
@@ -21,6 +21,12 @@ public abstract class GameTest
         AppConfigs.showParticle = false;
         LoadingSceneManager.nextScene = "map";
         LoadingSceneManager.time = 4.8f;
+    }
+
+    /// <summary>The engine logs a script's exception and goes on, as Unity does; a test fails on one.</summary>
+    public void Dispose()
+    {
+        Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Exception"));
     }
 
     /// <summary>Loads the scene and runs a few frames: its scripts start and its art is loaded.</summary>

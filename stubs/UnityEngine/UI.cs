@@ -38,10 +38,13 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public class Selectable : MonoBehaviour
+    // Takes the press, as Unity's does, so a button inside a list (which handles pointer down) gets its click.
+    public class Selectable : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         public bool interactable = true;
         public bool IsInteractable() { return interactable; }
+        public virtual void OnPointerDown(PointerEventData eventData) { }
+        public virtual void OnPointerUp(PointerEventData eventData) { }
     }
 
     public class Button : Selectable, IPointerClickHandler
