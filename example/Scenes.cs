@@ -109,6 +109,18 @@ public static partial class Scenes
         return list;
     }
 
+    // A draggable tool that goes back when let go and calls hit on its target.
+    static UGUIDrag Tool(GameObject parent, string name, float x, float y, UnityEngine.Events.UnityAction hit)
+    {
+        GameObject go = Img(parent, name, x, y).gameObject;
+        UGUIDrag drag = go.AddComponent<UGUIDrag>();
+        drag.releaseAutoBack = true;
+        CollisionTriggerTool tool = go.AddComponent<CollisionTriggerTool>();
+        tool.layerPath = "Canvas/collisionLayer";
+        tool.onHoverCollisionsEvt.AddListener(hit);
+        return drag;
+    }
+
     static GameObject[] Objs(params GameObject[] objects)
     {
         return objects;

@@ -75,16 +75,4 @@ public static partial class Scenes
         skeleton.timeScale = 0;
         return skeleton;
     }
-
-    // A draggable tool that goes back when let go and calls hit on its target.
-    static UGUIDrag Tool(GameObject parent, string name, float x, float y, UnityEngine.Events.UnityAction hit)
-    {
-        GameObject go = Img(parent, name, x, y).gameObject;
-        UGUIDrag drag = go.AddComponent<UGUIDrag>();
-        drag.releaseAutoBack = true;
-        CollisionTriggerTool tool = go.AddComponent<CollisionTriggerTool>();
-        tool.layerPath = "Canvas/collisionLayer";
-        tool.onHoverCollisionsEvt.AddListener(hit);
-        return drag;
-    }
 }
