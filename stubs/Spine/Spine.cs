@@ -15,6 +15,8 @@ namespace Spine
         internal readonly string name;
         public float r = 1, g = 1, b = 1, a = 1;
 
+        public override string ToString() { return name; }
+
         public Slot(string name)
         {
             this.name = name;
