@@ -49,7 +49,7 @@ public class Level3Tests : GameTest
     int Strokes { get { return (int)System.Math.Round((1 + c.progress.transform.localPosition.x / 400) * 280); } }
 
     [Fact]
-    public void Job11_PotionWakesTheBoy()
+    public void PotionLevel()
     {
         AppConfigs.levelNum = 3;
         PlayerPrefs.SetInt(AppConfigs.keyForMapLock, 3);
