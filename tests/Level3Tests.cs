@@ -134,7 +134,7 @@ public class Level3Tests : GameTest
         while (c.cover.enabled)
         {
             Engine.Drag(Item("spoon"), Target("spoon"));
-            Engine.Run(0.2f);
+            Engine.Run(0.05f); // the next stroke starts while the last drag image is still going back
             if (!c.cover.enabled) break;
             int n = Strokes;
             Assert.InRange(n, last + 1, 279);

@@ -40,6 +40,7 @@ public static partial class Scenes
         GameObject canvas = Canvas();
         canvas.AddComponent<LoadingSceneManager>().showObject = Objs(canvas);
         canvas.AddComponent<LoadingLayer>();
+        canvas.AddComponent<Loading>();
         Img(canvas, "back", 0, 0, 768, 1136, "loading/back.png");
         Skel(canvas, "loading", "loading");
     }
