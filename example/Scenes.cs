@@ -9,6 +9,10 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
+    const string AndrinaSlots = "bag_1,andrina_1,andrina_2,top,dress,coat_1,coat_2";
+    const string EthanSlots = "hair1_1,hair1_2,lv4/ice_face,lv4/dirt1,lv4/dirt2,lv4/dirt3,lv4/ice_tail1,lv4/ice_tail2,lv4/ice_tail3,"
+        + "lv4/haicao_1,lv4/haicao_2,lv4/haicao_3,lv4/hurt1,lv4/hurt2,lv4/hurt3";
+
     static readonly List<GameObject> roots = new List<GameObject>();
 
     /// <summary>The scene builder the host hands to the engine: the method named after the scene builds
@@ -86,6 +90,15 @@ public static partial class Scenes
         return skeleton;
     }
 
+    // A world-space skeleton shown and started by the script.
+    static SkeletonAnimation Hidden(string name, string slots, float x, float y, string animations = "")
+    {
+        SkeletonAnimation skeleton = Skel(null, name, slots, animations, x, y);
+        skeleton.GetComponent<MeshRenderer>().enabled = false;
+        skeleton.timeScale = 0;
+        return skeleton;
+    }
+
     static BoxCollider2D Col(GameObject parent, string name, float x, float y, float w, float h)
     {
         BoxCollider2D collider = Obj(parent, name, x, y, w, h).AddComponent<BoxCollider2D>();
@@ -107,6 +120,27 @@ public static partial class Scenes
             Img(list.content.gameObject, items[i], 0, 375 - 150 * i, 120, 120).gameObject.AddComponent<ScrollViewItem>();
         if (back) Img(go, "back", 0, 500, 80, 80).gameObject.AddComponent<Button>();
         return list;
+    }
+
+    // Each item of the list shows the sprite of the sheet named as the item.
+    static void Banners(TouchScrollRect list, string sheet)
+    {
+        foreach (ScrollViewItem item in list.getItems()) Dyn(item.gameObject, sheet, item.name);
+    }
+
+    // A level's progress bar at the top, hidden until the level shows it; progress is its fill.
+    static Image ProgressBar(GameObject canvas, out Image progress)
+    {
+        Image bar = Img(canvas, "progressBar", 0, 480, 400, 40);
+        bar.enabled = false;
+        progress = Img(bar.gameObject, "progress", -400, 0, 400, 40);
+        return bar;
+    }
+
+    // The dialogue of the story and the chapter openings.
+    static TextManager Dialogue(GameObject canvas)
+    {
+        return Obj(canvas, "text", 0, -450, 700, 200).AddComponent<TextManager>();
     }
 
     // A draggable tool that goes back when let go and calls hit on its target.

@@ -65,9 +65,7 @@ public class DynamicAsset : MonoBehaviour
         else if (asset != null && asset.texture != null)
         {
             // Loaded as a plain texture: one sprite over all of it.
-            asset.sprite = Sprite.Create(asset.texture, new Rect(0, 0, asset.texture.width, asset.texture.height), new Vector2(0.5f, 0.5f));
-            asset.sprite.name = asset.texture.name;
-            sprite = asset.sprite;
+            sprite = asset.sprite = ResManager.WholeSprite(asset.texture);
         }
         if (sprite == null)
         {

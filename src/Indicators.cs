@@ -30,9 +30,7 @@ public class Indicators
     {
         removeIndicator(name);
         GameObject marker = new GameObject(name);
-        ToolTips toolTips = marker.AddComponent<ToolTips>();
-        toolTips.direction = direction;
-        toolTips.tips = tips;
+        marker.AddComponent<ToolTips>();
         marker.transform.SetParent(GameObject.Find("Canvas").transform, false);
         marker.transform.position = new Vector3(world.x, world.y, marker.transform.position.z);
         markers[name] = marker;

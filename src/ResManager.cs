@@ -39,11 +39,6 @@ public class ResManager : MonoBehaviour
     private static ResManager instance;
     private Dictionary<string, Asset> loaded = new Dictionary<string, Asset>();
 
-    static ResManager()
-    {
-        Engine.Resetting += () => instance = null;
-    }
-
     public static ResManager Instance
     {
         get
@@ -60,10 +55,6 @@ public class ResManager : MonoBehaviour
 
     void Awake()
     {
-        if (instance == null)
-        {
-            instance = this;
-        }
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
 
@@ -124,35 +115,17 @@ public class ResManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Loads one image as a new Texture2D (the caller owns it; it is not kept in the table).
-    /// warnIfMissing: log a warning when the file is missing; nameAfterFile: name the texture after
-    /// its file; onError: called with the path when the file is missing; atOnce: load and call back
-    /// now, else on the next frame. Callers that pass them pass the defaults.
+    /// Loads one image now as a new Texture2D named after its file (the caller owns it; it is not
+    /// kept in the table); a missing file logs a warning and done is not called. The callers pass
+    /// nothing after done, or true, true, null, true: what this does.
     /// </summary>
     public void LoadTexture2DFromStreamingAsset(string path, Action<Texture2D> done, bool warnIfMissing = true, bool nameAfterFile = true, Action<string> onError = null, bool atOnce = true)
     {
-        if (!atOnce)
+        Texture2D texture = ReadTexture(Path.Combine(Application.streamingAssetsPath, path));
+        if (texture != null)
         {
-            StartCoroutine(LoadTextureLater(path, done, warnIfMissing, nameAfterFile, onError));
-            return;
+            done(texture);
         }
-        Texture2D texture = ReadTexture(Path.Combine(Application.streamingAssetsPath, path), warnIfMissing);
-        if (texture == null)
-        {
-            onError?.Invoke(path);
-            return;
-        }
-        if (!nameAfterFile)
-        {
-            texture.name = "";
-        }
-        done(texture);
-    }
-
-    IEnumerator LoadTextureLater(string path, Action<Texture2D> done, bool warnIfMissing, bool nameAfterFile, Action<string> onError)
-    {
-        yield return null;
-        LoadTexture2DFromStreamingAsset(path, done, warnIfMissing, nameAfterFile, onError, true);
     }
 
     static void Load(Asset asset)
@@ -160,11 +133,10 @@ public class ResManager : MonoBehaviour
         string file = Path.Combine(Application.streamingAssetsPath, asset.url);
         if (asset.type != AssetType.Sprites)
         {
-            asset.texture = ReadTexture(file, true);
+            asset.texture = ReadTexture(file);
             if (asset.texture != null && asset.type == AssetType.Sprite)
             {
-                asset.sprite = Sprite.Create(asset.texture, new Rect(0, 0, asset.texture.width, asset.texture.height), new Vector2(0.5f, 0.5f));
-                asset.sprite.name = asset.texture.name;
+                asset.sprite = WholeSprite(asset.texture);
             }
             return;
         }
@@ -177,7 +149,7 @@ public class ResManager : MonoBehaviour
         XmlDocument xml = new XmlDocument();
         xml.Load(file);
         XmlElement atlas = xml.DocumentElement;
-        asset.texture = ReadTexture(Path.Combine(Path.GetDirectoryName(file), atlas.GetAttribute("imagePath")), true);
+        asset.texture = ReadTexture(Path.Combine(Path.GetDirectoryName(file), atlas.GetAttribute("imagePath")));
         if (asset.texture == null)
         {
             return;
@@ -194,19 +166,24 @@ public class ResManager : MonoBehaviour
         }
     }
 
+    // One sprite over all of the texture, named as it.
+    internal static Sprite WholeSprite(Texture2D texture)
+    {
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+        sprite.name = texture.name;
+        return sprite;
+    }
+
     static float Number(XmlElement element, string name)
     {
         return float.Parse(element.GetAttribute(name), CultureInfo.InvariantCulture);
     }
 
-    static Texture2D ReadTexture(string file, bool warnIfMissing)
+    static Texture2D ReadTexture(string file)
     {
         if (!File.Exists(file))
         {
-            if (warnIfMissing)
-            {
-                Debug.LogWarning("ResManager: missing " + Path.GetRelativePath(Application.streamingAssetsPath, file));
-            }
+            Debug.LogWarning("ResManager: missing " + Path.GetRelativePath(Application.streamingAssetsPath, file));
             return null;
         }
         Texture2D texture = new Texture2D(2, 2);

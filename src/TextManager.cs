@@ -12,7 +12,7 @@ using UnityEngine.UI;
 public class TextManager : MonoBehaviour, IPointerClickHandler
 {
     public Text text;
-    public float minLineSeconds = 3f;
+    const float minLineSeconds = 3f;
     public Action<bool, int> onTextEnd;
 
     private string[] words;

@@ -1,12 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// An indicator marker (see Indicators): which way it faces and its text.
+/// An indicator marker (see Indicators); callers name which way it faces.
 /// </summary>
 public class ToolTips : MonoBehaviour
 {
     public enum Direction { FACE_DEFAULT }
-
-    public Direction direction;
-    public string tips;
 }

@@ -25,15 +25,14 @@ public static partial class Scenes
         foreach (ScrollViewItem item in List(canvas, "scroll1", false, "pearl", "cleanser", "fish", "comb", "puff").getItems())
             Dyn(item.gameObject, "levels/level1/level1_banner1.xml", item.name == "fish" ? "fish1" : item.name);
         List(canvas, "scroll2", true);
-        Image bar = Img(canvas, "progressBar", 0, 480, 400, 40);
-        bar.enabled = false;
+        Image bar = ProgressBar(canvas, out Image progress);
         Level1Controller controller = canvas.AddComponent<Level1Controller>();
         canvas.AddComponent<Level1Layer>();
         controller.andrina = Skel(content, "andrina", "red,dark,hair_1,hair_2,zw_1,zw_2,zw_3", "", 150, 0);
         controller.content = content.transform;
         controller.collisionLayer = layer.transform;
         controller.progressBar = bar;
-        controller.progress = Img(bar.gameObject, "progress", -400, 0, 400, 40);
+        controller.progress = progress;
         // After the controller, whose Start must have run when the load completes; level1_use.xml is
         // what the opening preloads and no image shows.
         Level1Manager manager = canvas.AddComponent<Level1Manager>();

@@ -18,7 +18,7 @@ public static partial class Scenes
         string[] items = { "sSharpe", "sColor", "cSharpe", "cColor", "medicine" };
         foreach (string item in items) Col(layer, item, 60, 80, 600, 700);
         TouchScrollRect scroll1 = List(canvas, "scroll1", false, items);
-        foreach (string item in items) Dyn(scroll1.content.Find(item).gameObject, "levels/level2/level2_banner1.xml", item);
+        Banners(scroll1, "levels/level2/level2_banner1.xml");
         List(canvas, "scroll2", true, "1", "2", "3", "4", "5");
         Level2Controller controller = canvas.AddComponent<Level2Controller>();
         canvas.AddComponent<Level2Layer>();
@@ -27,11 +27,9 @@ public static partial class Scenes
         controller.collisionLayer = layer.transform;
         // A world-space skeleton, hidden and still until the medicine: it slides in to x 0.12, pours
         // at timeScale 0.3, then slides out by 10.
-        SkeletonAnimation bottle = Skel(null, "bottle", "bottle", "", -5, 0.5f);
+        SkeletonAnimation bottle = Hidden("bottle", "bottle", -5, 0.5f);
         bottle.animationName = "animation";
         bottle.loop = false;
-        bottle.timeScale = 0;
-        bottle.GetComponent<MeshRenderer>().enabled = false;
         controller.bottle = bottle;
         // After the controller, whose Start must have run when the load completes; the sheets no image
         // shows are what the opening preloads.

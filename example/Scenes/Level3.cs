@@ -1,7 +1,6 @@
 // The scene table's part for level 3 (the potion): the frozen boy and the hammer, the kitchen hidden
 // until the ice melts (desk, pot, its contents, the cover), the item list, the stirring bar, and the
 // spoon the medicine brings. The targets sit in collisionLayer, named as the tools they take.
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -48,9 +47,7 @@ public static partial class Scenes
         List(canvas, "scroll2", false);
         for (int i = 0; i < 5; i++) Dyn(list.content.GetChild(i).gameObject, "levels/level3/level3_banner1.xml", (i + 1).ToString());
         Dyn(list.content.GetChild(5).gameObject, use, "spoon");
-        c.progressBar = Img(canvas, "progressBar", 0, 480, 400, 40);
-        c.progressBar.enabled = false;
-        c.progress = Img(c.progressBar.gameObject, "progress", -400, 0, 400, 40);
+        c.progressBar = ProgressBar(canvas, out c.progress);
         c.slight = Img(canvas, "slight", 0, 0, 768, 1136);
         c.slight.color = new Color(1, 1, 1, 0);
         c.slight.raycastTarget = false;
@@ -65,14 +62,5 @@ public static partial class Scenes
         renderer.enabled = on;
         Dyn(go, url, sprite);
         return renderer;
-    }
-
-    // A skeleton shown and started by the script.
-    static SkeletonAnimation Hidden(string name, string slots, float x, float y, string animations = "")
-    {
-        SkeletonAnimation skeleton = Skel(null, name, slots, animations, x, y);
-        skeleton.GetComponent<MeshRenderer>().enabled = false;
-        skeleton.timeScale = 0;
-        return skeleton;
     }
 }

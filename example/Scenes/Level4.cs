@@ -17,8 +17,7 @@ public static partial class Scenes
         // In world units, as the zoom moves it: by a fiftieth of the target's canvas position.
         GameObject content = Obj(null, "content");
         c.content = content.transform;
-        c.ethan = Skel(content, "ethan", "hair1_1,hair1_2,lv4/ice_face,lv4/dirt1,lv4/dirt2,lv4/dirt3,lv4/ice_tail1,lv4/ice_tail2,"
-            + "lv4/ice_tail3,lv4/haicao_1,lv4/haicao_2,lv4/haicao_3,lv4/hurt1,lv4/hurt2,lv4/hurt3");
+        c.ethan = Skel(content, "ethan", EthanSlots);
         GameObject layer = Obj(canvas, "collisionLayer");
         c.collisionLayer = layer.transform;
         // The towel and comb zoom on their target, which then lies at the centre, twice as large: placed
@@ -60,10 +59,8 @@ public static partial class Scenes
         TouchScrollRect list = List(canvas, "scroll1", false, items);
         list.canClick = false;
         List(canvas, "scroll2", true);
-        for (int i = 0; i < items.Length; i++) Dyn(list.content.GetChild(i).gameObject, "levels/level4/level4_banner1.xml", items[i]);
-        c.progressBar = Img(canvas, "progressBar", 0, 480, 400, 40);
-        c.progressBar.enabled = false;
-        c.progress = Img(c.progressBar.gameObject, "progress", -400, 0, 400, 40);
+        Banners(list, "levels/level4/level4_banner1.xml");
+        c.progressBar = ProgressBar(canvas, out c.progress);
         Level4Manager manager = canvas.AddComponent<Level4Manager>();
         manager.showObject = Objs(canvas);
         manager.newAssets = new[] { new ResManager.Asset(use, ResManager.AssetType.Sprites, ResManager.AssetPath.StreamingAssets, false) };

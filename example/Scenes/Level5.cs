@@ -26,7 +26,7 @@ public static partial class Scenes
         string[] items = { "top", "bottom", "cloak", "bag", "game" };
         TouchScrollRect list = List(canvas, "scroll1", false, items);
         list.canClick = false;
-        foreach (string item in items) Dyn(list.content.Find(item).gameObject, "levels/level5/level5_banner1.xml", item);
+        Banners(list, "levels/level5/level5_banner1.xml");
         List(canvas, "scroll2", true, "1", "2", "3", "4", "5", "6", "7", "8");
         Level5Controller controller = canvas.AddComponent<Level5Controller>();
         controller.andrina = andrina;

@@ -5,10 +5,6 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    const string AndrinaSlots = "bag_1,andrina_1,andrina_2,top,dress,coat_1,coat_2";
-    const string EthanSlots = "hair1_1,hair1_2,lv4/ice_face,lv4/dirt1,lv4/dirt2,lv4/dirt3,lv4/ice_tail1,lv4/ice_tail2,lv4/ice_tail3,"
-        + "lv4/haicao_1,lv4/haicao_2,lv4/haicao_3,lv4/hurt1,lv4/hurt2,lv4/hurt3";
-
     static void Level1OpeningScene()
     {
         GameObject canvas = OpeningCanvas("bg/lv1.jpg");
@@ -32,10 +28,9 @@ public static partial class Scenes
         GameObject canvas = OpeningCanvas("bg/lv3.jpg");
         SkeletonAnimation andrina = Still("andrina", AndrinaSlots, -1.5f);
         // The freezing effect: hidden and still until line 1 ends; its one run's end resumes the lines.
-        SkeletonAnimation frozen = Still("frozen", "girl/2_1,girl/1_1", 1.5f, "animation:2");
+        SkeletonAnimation frozen = Hidden("frozen", "girl/2_1,girl/1_1", 1.5f, -1, "animation:2");
         frozen.animationName = "animation";
         frozen.loop = false;
-        frozen.GetComponent<MeshRenderer>().enabled = false;
         Level3OpeningLayer layer = canvas.AddComponent<Level3OpeningLayer>();
         layer.andrina = andrina;
         layer.frozen = frozen;
@@ -83,14 +78,14 @@ public static partial class Scenes
     static T OpeningUI<T>(GameObject canvas) where T : LevelOpeningUI
     {
         T ui = canvas.AddComponent<T>();
-        ui.textManager = Obj(canvas, "text", 0, -450, 700, 200).AddComponent<TextManager>();
+        ui.textManager = Dialogue(canvas);
         return ui;
     }
 
     // A skeleton that stands still until the UI's AnimationStart sets its timeScale.
-    static SkeletonAnimation Still(string name, string slots, float x, string animations = "")
+    static SkeletonAnimation Still(string name, string slots, float x)
     {
-        SkeletonAnimation skeleton = Skel(null, name, slots, animations, x, -1);
+        SkeletonAnimation skeleton = Skel(null, name, slots, "", x, -1);
         skeleton.timeScale = 0;
         return skeleton;
     }

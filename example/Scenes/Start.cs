@@ -57,6 +57,6 @@ public static partial class Scenes
         ui.parent = Skel(canvas, "parent", "parent");
         ui.child.GetComponent<MeshRenderer>().enabled = false;
         ui.parent.GetComponent<MeshRenderer>().enabled = false;
-        ui.textManager = Obj(canvas, "text", 0, -450, 700, 200).AddComponent<TextManager>();
+        ui.textManager = Dialogue(canvas);
     }
 }

@@ -7,7 +7,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, OutQuad, InBack, OutBack }
+    public enum Ease { Unset, Linear, InBack, OutBack }
 
     public enum RotateMode { Fast, LocalAxisAdd }
 
@@ -15,7 +15,7 @@ namespace DG.Tweening
     {
         internal float duration, elapsed;
         internal int loops = 1, loopsDone;
-        internal Ease ease = Ease.OutQuad;
+        internal Ease ease;
         internal TweenCallback onComplete;
         internal bool active = true, doneInSequence;
         internal object target;
@@ -79,7 +79,7 @@ namespace DG.Tweening
                 case Ease.Linear: return t;
                 case Ease.InBack: return t * t * ((s + 1) * t - s);
                 case Ease.OutBack: t -= 1; return t * t * ((s + 1) * t + s) + 1;
-                default: return 1 - (1 - t) * (1 - t);
+                default: return 1 - (1 - t) * (1 - t); // Unset: DOTween's default, OutQuad
             }
         }
     }
@@ -155,17 +155,14 @@ namespace DG.Tweening
             tweens.RemoveAll(t => !t.active);
         }
 
-        internal static int Kill(object target, bool complete)
+        internal static void Kill(object target, bool complete)
         {
-            int n = 0;
             foreach (Tween t in tweens.ToArray())
             {
                 if (!t.active || !ReferenceEquals(t.target, target)) continue;
-                n++;
                 if (complete) t.Complete(true); else t.active = false;
             }
             tweens.RemoveAll(t => !t.active);
-            return n;
         }
     }
 
@@ -176,7 +173,7 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease == Ease.Unset ? Ease.OutQuad : ease; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T Play<T>(this T t) where T : Tween { return t; }

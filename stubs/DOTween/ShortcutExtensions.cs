@@ -76,26 +76,27 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Graphic g, float endValue, float duration)
         {
-            return To(g, duration, () =>
-            {
-                float s = g.color.a;
-                return k => { Color c = g.color; c.a = Mathf.LerpUnclamped(s, endValue, k); g.color = c; };
-            });
+            return Fade(g, () => g.color, c => g.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this SpriteRenderer r, float endValue, float duration)
         {
-            return To(r, duration, () =>
+            return Fade(r, () => r.color, c => r.color = c, endValue, duration);
+        }
+
+        static Tweener Fade(object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
+            return To(target, duration, () =>
             {
-                float s = r.color.a;
-                return k => { Color c = r.color; c.a = Mathf.LerpUnclamped(s, endValue, k); r.color = c; };
+                float s = get().a;
+                return k => { Color c = get(); c.a = Mathf.LerpUnclamped(s, endValue, k); set(c); };
             });
         }
 
         // Kills the tweens of this target; complete first jumps them to their end and calls their OnComplete.
-        public static int DOKill(this Component target, bool complete = false)
+        public static void DOKill(this Component target, bool complete = false)
         {
-            return DOTween.Kill(target, complete);
+            DOTween.Kill(target, complete);
         }
     }
 }

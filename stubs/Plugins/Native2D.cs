@@ -12,9 +12,7 @@ public class Particle2DUGUI : MonoBehaviour
 
 public class Particle2DSystem : MonoBehaviour
 {
-    public bool isPlaying;
-
-    public void Play() { isPlaying = true; }
+    public void Play() { }
 }
 
 // A marker on a 2D layer; GameHelper checks whether a collider lies under one.

@@ -9,14 +9,13 @@ public class PluginManager
     // purchase and no rewarded video is ready unless a test says otherwise.
     public static bool ApprovePurchases;
     public static bool RewardVideoAvailable;
-    public static bool NetworkAvailable = true;
 
     static PluginManager instance;
     public static PluginManager Instance { get { return instance ?? (instance = new PluginManager()); } }
 
     static PluginManager()
     {
-        Engine.Resetting += () => { instance = null; ApprovePurchases = RewardVideoAvailable = false; NetworkAvailable = true; };
+        Engine.Resetting += () => { instance = null; ApprovePurchases = RewardVideoAvailable = false; };
     }
 
     public readonly AdsPlugin adsPlugin = new AdsPlugin();
@@ -38,9 +37,10 @@ public class PluginManager
         });
     }
 
+    // Answers on the next frame that the network is there.
     public void AddNetworkCheckCallBack(Action<string> callBack)
     {
-        PluginRunner.NextFrame(() => callBack(NetworkAvailable ? "true" : "false"));
+        PluginRunner.NextFrame(() => callBack("true"));
     }
 
     public void RateUs() { Engine.Write("RateUs"); }
@@ -53,8 +53,6 @@ public class AdsPlugin
     public void ShowAd(int id) { Show(id.ToString()); }
 
     internal void Show(string what) { Engine.Write("ShowAd " + what); }
-
-    public bool IsRewardVideoReady() { return PluginManager.RewardVideoAvailable; }
 
     // Answers on the next frame: done(true) when a video was watched to the end, done(false) when there is none.
     public void ShowRewardedVideo(string placement, Action<bool> done)

@@ -4,7 +4,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         static Camera s_main;
-        public bool orthographic = true;
         public float orthographicSize = Screen.height / 200f;
 
         public Camera() { if (!s_main) s_main = this; }
@@ -23,7 +22,7 @@ namespace UnityEngine
             }
         }
 
-        float PixelsPerUnit { get { return Screen.height / (2 * orthographicSize); } }
+        internal float PixelsPerUnit { get { return Screen.height / (2 * orthographicSize); } }
 
         // Screen (0, 0) is the bottom-left; z is the distance in front of the camera.
         public Vector3 WorldToScreenPoint(Vector3 position)

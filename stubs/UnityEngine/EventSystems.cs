@@ -15,22 +15,16 @@ namespace UnityEngine.EventSystems
         public static EventSystem current
         {
             get { if (!s_current) new GameObject("EventSystem").AddComponent<EventSystem>(); return s_current; }
-            set { s_current = value; }
         }
     }
 
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public Vector2 position, delta, pressPosition;
         public GameObject pointerPress, rawPointerPress, pointerDrag;
         public bool eligibleForClick, dragging;
 
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
     }
 
     public interface IEventSystemHandler { }

@@ -71,24 +71,24 @@ namespace UnityEngine
         }
         public T[] GetComponents<T>() { return components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray(); }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> list = new List<T>();
-            Collect(list, includeInactive);
+            Collect(list);
             return list.ToArray();
         }
 
-        void Collect<T>(List<T> list, bool includeInactive)
+        void Collect<T>(List<T> list)
         {
-            if (!includeInactive && !ActiveChain) return;
+            if (!ActiveChain) return;
             foreach (Component c in components) if (c is T t) list.Add(t);
-            foreach (Transform child in transform.children) child.gameObject.Collect(list, includeInactive);
+            foreach (Transform child in transform.children) child.gameObject.Collect(list);
         }
 
         public T GetComponentInParent<T>()

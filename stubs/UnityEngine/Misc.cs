@@ -26,20 +26,16 @@ namespace UnityEngine
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) { return prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { return prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { prefs[key] = value; }
-        public static void SetFloat(string key, float value) { prefs[key] = value; }
         public static void SetString(string key, string value) { prefs[key] = value; }
         public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { prefs.Remove(key); }
         public static void DeleteAll() { prefs.Clear(); }
         public static void Save()
         {
@@ -49,7 +45,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { OSXEditor, WindowsEditor, Android }
 
     public static class Application
     {
@@ -74,17 +70,15 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public static readonly Dictionary<string, object> Statics = new Dictionary<string, object>();
         readonly string className;
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public AndroidJavaObject(string className) { this.className = className; }
         public T GetStatic<T>(string fieldName)
         {
-            if (Statics.TryGetValue(className + "." + fieldName, out object v) || Statics.TryGetValue(fieldName, out v)) return (T)v;
-            return default(T);
+            return Statics.TryGetValue(className + "." + fieldName, out object v) ? (T)v : default(T);
         }
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
@@ -96,50 +90,25 @@ namespace UnityEngine
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
         internal readonly List<(Object target, string method)> persistent = new List<(Object, string)>();
+        readonly List<UnityAction> calls = new List<UnityAction>();
 
         internal void AddPersistentListener(Object target, string method) { persistent.Add((target, method)); }
+        public void AddListener(UnityAction call) { calls.Add(call); }
 
-        protected void InvokePersistent(object[] args)
+        public void Invoke()
         {
             foreach (var (target, method) in persistent.ToArray())
             {
                 if (!target) continue;
-                MethodInfo m = Array.Find(target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic),
-                    x => x.Name == method && x.GetParameters().Length == args.Length) ?? target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                try { m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
+                MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                try { m.Invoke(target, null); }
                 catch (TargetInvocationException e) { Engine.Write("Exception: " + e.InnerException); }
             }
-        }
-    }
-
-    public class UnityEvent : UnityEventBase
-    {
-        readonly List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke()
-        {
-            InvokePersistent(new object[0]);
             foreach (UnityAction call in calls.ToArray()) call();
-        }
-    }
-
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(new object[] { arg0 });
-            foreach (UnityAction<T0> call in calls.ToArray()) call(arg0);
         }
     }
 }

@@ -49,7 +49,6 @@ namespace UnityEngine
             foreach (GameObject go in Engine.objects.ToArray())
             {
                 if (!go.activeInHierarchy) continue;
-                if (go is T g) return g;
                 foreach (Component c in go.components)
                     if (c is T t && (!(c is Behaviour b) || b.enabled)) return t;
             }

@@ -4,8 +4,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
     }
 
     public class MeshRenderer : Renderer { }
@@ -16,12 +14,11 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    // Nothing is drawn; Play and Stop keep the playing state.
+    // Nothing is drawn; Play keeps the playing state.
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Texture : Object
@@ -87,8 +84,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Texture mainTexture;
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
     }
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
-        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        internal const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         public static T Load<T>(string path) where T : Object
         {
@@ -61,13 +61,12 @@ namespace UnityEngine
             if (e.TryGetProperty("active", out JsonElement v)) go.SetActive(v.GetBoolean());
             if (e.TryGetProperty("position", out v)) rt.localPosition = (Vector3)Value(v, typeof(Vector3), null);
             if (e.TryGetProperty("scale", out v)) rt.localScale = (Vector3)Value(v, typeof(Vector3), null);
-            if (e.TryGetProperty("rotation", out v)) rt.localEulerAngles = (Vector3)Value(v, typeof(Vector3), null);
             if (e.TryGetProperty("size", out v)) rt.sizeDelta = (Vector2)Value(v, typeof(Vector2), null);
             if (e.TryGetProperty("components", out v))
                 foreach (JsonElement c in v.EnumerateArray())
                 {
                     Type t = FindType(c.GetProperty("type").GetString());
-                    Component comp = typeof(Transform).IsAssignableFrom(t) ? rt : go.AddComponent(t);
+                    Component comp = go.AddComponent(t);
                     if (c.TryGetProperty("fields", out JsonElement f)) fields.Add((comp, f));
                 }
             if (e.TryGetProperty("children", out v))
@@ -85,7 +84,7 @@ namespace UnityEngine
                 Type[] all;
                 try { all = a.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types; }
                 foreach (Type t in all)
-                    if (t != null && (t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t)) found = t;
+                    if (t != null && t.Name == name && typeof(Component).IsAssignableFrom(t)) found = t;
                 if (found != null) break;
             }
             if (found == null) throw new Exception("Prefab component type not found: " + name);
@@ -100,17 +99,15 @@ namespace UnityEngine
                 if (f != null) { f.SetValue(target, Value(v, f.FieldType, root, f.GetValue(target))); return; }
             }
             PropertyInfo p = target.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
-            if (p != null && !p.CanWrite && typeof(UnityEventBase).IsAssignableFrom(p.PropertyType)) { Value(v, p.PropertyType, root, p.GetValue(target)); return; }
             if (p == null || !p.CanWrite) throw new Exception("Prefab field not found: " + target.GetType().Name + "." + name);
             p.SetValue(target, Value(v, p.PropertyType, root, p.CanRead ? p.GetValue(target) : null));
         }
 
         static object Value(JsonElement v, Type t, GameObject root, object existing = null)
         {
-            if (v.ValueKind == JsonValueKind.Null) return null;
             if (t == typeof(string)) return v.GetString();
             if (t == typeof(bool)) return v.GetBoolean();
-            if (t.IsEnum) return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString()) : Enum.ToObject(t, v.GetInt32());
+            if (t.IsEnum) return Enum.Parse(t, v.GetString());
             if (t.IsPrimitive) return Convert.ChangeType(v.GetDouble(), t);
             if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color))
             {
@@ -121,9 +118,9 @@ namespace UnityEngine
                 if (t == typeof(Vector3)) return new Vector3(n[0], n[1], n[2]);
                 return new Color(n[0], n[1], n[2], n[3]);
             }
-            if (typeof(UnityEventBase).IsAssignableFrom(t))
+            if (typeof(UnityEvent).IsAssignableFrom(t))
             {
-                UnityEventBase ev = (UnityEventBase)(existing ?? Activator.CreateInstance(t));
+                UnityEvent ev = (UnityEvent)(existing ?? Activator.CreateInstance(t));
                 foreach (JsonElement l in v.ValueKind == JsonValueKind.Array ? (IEnumerable<JsonElement>)v.EnumerateArray() : new[] { v })
                 {
                     GameObject go = At(root, Str(l, "target"));
@@ -134,28 +131,16 @@ namespace UnityEngine
                 }
                 return ev;
             }
-            if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            if (t.IsArray)
             {
-                Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
-                foreach (JsonElement x in v.EnumerateArray()) list.Add(Value(x, et, root));
-                if (!t.IsArray) return list;
-                Array a = Array.CreateInstance(et, list.Count);
-                list.CopyTo(a, 0);
+                Array a = Array.CreateInstance(t.GetElementType(), v.GetArrayLength());
+                int i = 0;
+                foreach (JsonElement x in v.EnumerateArray()) a.SetValue(Value(x, t.GetElementType(), root), i++);
                 return a;
             }
             if (t == typeof(GameObject)) return At(root, v.GetString());
             if (typeof(Component).IsAssignableFrom(t)) return At(root, v.GetString()).GetComponent(t);
-            if (t == typeof(Sprite))
-            {
-                Texture2D tex = Load<Texture2D>(v.GetString());
-                return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-            }
-            if (typeof(Object).IsAssignableFrom(t))
-                return typeof(Resources).GetMethod("Load").MakeGenericMethod(t).Invoke(null, new object[] { v.GetString() });
-            object o = existing ?? Activator.CreateInstance(t, true);
-            foreach (JsonProperty p in v.EnumerateObject()) SetMember(o, p.Name, p.Value, root);
-            return o;
+            throw new Exception("Prefab field type not supported: " + t.Name);
         }
 
         static GameObject At(GameObject root, string path)
@@ -169,7 +154,7 @@ namespace UnityEngine
     // Instantiate: a live copy with Unity's serialization semantics.
     static class Cloner
     {
-        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        const BindingFlags All = Resources.All;
         static readonly object Skip = new object();
         static readonly Assembly Stubs = typeof(Object).Assembly;
 
@@ -217,7 +202,7 @@ namespace UnityEngine
                     Type ft = f.FieldType;
                     if (f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField)) || f.GetValue(c) != null) continue;
                     if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (typeof(UnityEventBase).IsAssignableFrom(ft) || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                    else if (typeof(UnityEvent).IsAssignableFrom(ft) || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                         f.SetValue(c, Activator.CreateInstance(ft));
                 }
         }
@@ -230,7 +215,7 @@ namespace UnityEngine
                 bool stub = t.Assembly == Stubs;
                 foreach (FieldInfo f in t.GetFields(All))
                 {
-                    if (f.IsInitOnly && !typeof(UnityEventBase).IsAssignableFrom(f.FieldType) || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.IsInitOnly && !typeof(UnityEvent).IsAssignableFrom(f.FieldType) || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (!stub && !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
                     object v = Copy(f.GetValue(from), map, stub);
                     if (v != Skip) f.SetValue(to, v);
@@ -245,8 +230,8 @@ namespace UnityEngine
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out Object r) ? r : o;
                 case string _: return v;
-                case UnityEventBase ev:
-                    UnityEventBase e = (UnityEventBase)Activator.CreateInstance(ev.GetType());
+                case UnityEvent ev:
+                    UnityEvent e = (UnityEvent)Activator.CreateInstance(ev.GetType());
                     foreach (var (target, method) in ev.persistent) e.AddPersistentListener((Object)Copy(target, map, stub), method);
                     return e;
                 case Array a:

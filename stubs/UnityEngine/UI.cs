@@ -21,9 +21,7 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
 
@@ -33,7 +31,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
     }
@@ -72,7 +70,7 @@ namespace UnityEngine.UI
         {
             if (!content) return;
             Vector3 s = content.parent != null ? content.parent.lossyScale : Vector3.one;
-            float ppu = Screen.height / (2 * Camera.main.orthographicSize);
+            float ppu = Camera.main.PixelsPerUnit;
             Vector2 p = content.anchoredPosition;
             if (horizontal) p.x += eventData.delta.x / (ppu * s.x);
             if (vertical) p.y += eventData.delta.y / (ppu * s.y);
