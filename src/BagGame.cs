@@ -61,7 +61,7 @@ public class BagGame : BasePopManager
 
     protected override void BeforeCloseAction()
     {
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 6; i++)
         {
             big[i].GetComponent<Image>().enabled = false;
         }

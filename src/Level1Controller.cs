@@ -304,10 +304,10 @@ public class Level1Controller : LevelController {
 			int tmpIndex = fishIndex;
 			Sequence tweener =  DOTween.Sequence();
 			tweener.Append (fish.transform.DOBlendableLocalMoveBy (new Vector3(10, 0, 0), 0.2f).OnComplete (delegate {
-				fish.sprite = ResManager.Instance.GetAsset ("levels/level1/level1_use.xml", ResManager.AssetPath.StreamingAssets).sprites [choosName+tmpIndex+"_1"];
+				fish.sprite = ResManager.Instance.GetAsset ("levels/level1/level1_use.xml", ResManager.AssetPath.StreamingAssets).sprites ["fish"+tmpIndex+"_1"];
 			}));
 			tweener.Append (fish.transform.DOBlendableLocalMoveBy (new Vector3(-10, 0,0), 0.2f).OnComplete(delegate {
-				fish.sprite = ResManager.Instance.GetAsset ("levels/level1/level1_use.xml", ResManager.AssetPath.StreamingAssets).sprites [choosName+tmpIndex];
+				fish.sprite = ResManager.Instance.GetAsset ("levels/level1/level1_use.xml", ResManager.AssetPath.StreamingAssets).sprites ["fish"+tmpIndex];
 			}));
 			// Looping forever; the tween lasts until FishSpa destroys the fish.
 			tweener.SetLoops (-1);

@@ -128,17 +128,15 @@ public class Level3Controller : LevelController
                 {
                     addDone(cName);
                     Destroy(use.gameObject);
-                    // This callback reads the field choosName after the tweens end, not the
-                    // captured cName, so the shown sprite follows whatever is chosen then.
-                    if (choosName == "grass")
+                    if (cName == "grass")
                     {
                         grassIn.enabled = true;
                     }
-                    else if (choosName == "coral")
+                    else if (cName == "coral")
                     {
                         coralIn.enabled = true;
                     }
-                    else if (choosName == "fish")
+                    else if (cName == "fish")
                     {
                         fishIn.enabled = true;
                     }

@@ -26,7 +26,7 @@ public abstract class GameTest : System.IDisposable
     /// <summary>The engine logs a script's exception and goes on, as Unity does; a test fails on one.</summary>
     public void Dispose()
     {
-        Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Exception"));
+        Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Exception") || l.StartsWith("Warning: DOTween callback"));
     }
 
     /// <summary>Loads the scene and runs a few frames: its scripts start and its art is loaded.</summary>

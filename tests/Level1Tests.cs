@@ -131,8 +131,10 @@ public class Level1Tests : GameTest
     {
         LoadLevel();
         // A once-only drop: the drag crosses fish_1 on its way to fish_2, and only fish_1 gets a fish.
-        Use("fish", "fish_2");
+        Use("fish", "fish_2", 0.5f);
         Assert.Equal(1, Find("Canvas/fishLayer").transform.childCount);
+        // Another item dragged while the fish is on: the fish keeps changing its own sprite.
+        Use("puff", null, 0.5f);
         Assert.Null(GameObject.Find("Canvas/collisionLayer/fish_1"));
         Assert.NotNull(GameObject.Find("Canvas/collisionLayer/fish_2"));
         Assert.True(Item("fish").isEnabled(), "fish_2 and fish_3 are left");

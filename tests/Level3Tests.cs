@@ -42,7 +42,9 @@ public class Level3Tests : GameTest
     void AddAll()
     {
         Add("water", 3.5f);
-        foreach (string item in new[] { "grass", "coral", "fish" }) Add(item);
+        // Back to back: each drop shows its own ingredient in the pot, whatever is dragged next.
+        foreach (string item in new[] { "grass", "coral", "fish" }) Add(item, 0);
+        Engine.Run(1);
     }
 
     // The strokes counted so far, read off the bar: it slides from posX (-400) to 0 over 280.

@@ -172,8 +172,9 @@ public class Level5Tests : GameTest
         // The chosen bag is the one that opens.
         OpenBagGame();
         Assert.Equal("3_2", Find("Canvas/bag").GetComponent<Image>().sprite.texture.name);
-        Restore(1);
+        Restore(6);
         Engine.Tap(Find(Game + "close"));
+        Assert.False(Enumerable.Range(1, 6).Any(i => Shown(Game + "big" + i)), "the close hides all six pieces");
         Engine.Run(1.5f);
         Assert.Null(GameObject.Find("Canvas/BagGame(Clone)"));
         Assert.False(Ticked("game") || Shown("Canvas/bag") || Shown("Canvas/next(Clone)"));

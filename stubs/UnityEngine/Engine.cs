@@ -20,7 +20,7 @@ namespace UnityEngine
         internal static bool inEndOfFrame, loading;
         internal static string pendingScene;
 
-        // h2's Input.cs delivers the pending input of the frame here.
+        // Input.cs delivers the pending input of the frame here.
         static partial void DeliverInput();
 
         public static void Write(string line)
