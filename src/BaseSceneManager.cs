@@ -96,18 +96,20 @@ public class BaseSceneManager : MonoBehaviour {
     }
 
     protected void SetAllAssets() {
+        // Kept for the LoadGroup callback, which runs after the handed-over list is cleared below.
+        ResManager.Asset[] cached = cacheAssets;
         if (newAssets != null && newAssets.Length > 0) {
             ResManager.Instance.LoadGroup(newAssets, (a) => {
-                if (cacheAssets != null && cacheAssets.Length > 0) {
+                if (cached != null && cached.Length > 0) {
                     // Combined list, own assets first, e.g. 3 new plus 2 cached gives indices 0..2
                     // then 3..4.
-                    allAssets = new ResManager.Asset[newAssets.Length + cacheAssets.Length];
-                    for (int i = 0; i < (newAssets.Length + cacheAssets.Length); i++) {
+                    allAssets = new ResManager.Asset[newAssets.Length + cached.Length];
+                    for (int i = 0; i < (newAssets.Length + cached.Length); i++) {
                         if (i < newAssets.Length) {
                             allAssets[i] = newAssets[i];
                         }
                         else {
-                            allAssets[i] = cacheAssets[i - newAssets.Length];
+                            allAssets[i] = cached[i - newAssets.Length];
                         }
                     }
                 }
@@ -129,8 +131,6 @@ public class BaseSceneManager : MonoBehaviour {
             }
         }
 
-        // Cleared at once, before an async LoadGroup callback has run; the callback then sees null
-        // and uses only newAssets.
         if (cacheAssets != null) {
             cacheAssets = null;
         }

@@ -79,9 +79,8 @@ internal class GameHelper : SingleTon<GameHelper>
     /// </summary>
     public float getRealAngel(Vector2 begin, Vector2 end, Vector2 center, Angles angles = Angles.Angle360)
     {
-        // Vector2.Angle is unsigned (0 to 180) and uses begin and end as raw vectors, not relative
-        // to center.
-        float angle = Vector2.Angle(begin, end);
+        // Vector2.Angle is unsigned (0 to 180); begin and end are taken relative to center.
+        float angle = Vector2.Angle(begin - center, end - center);
         if (angles == Angles.Angle360)
         {
             if (judgeClockWise(begin, end, center))

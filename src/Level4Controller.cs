@@ -470,7 +470,7 @@ public class Level4Controller : LevelController
 	{
 		base.OnLoadedComplete();
 		CreateAttachmentByTexture(hair, "levels/level4/hair/hair1_1");
-		CreateAttachmentByTexture(hairBack, "levels/level4/hair/hair1_2");
+		CreateAttachmentByTexture(hairBack, "levels/level4/hair/hair2_1");
 	}
 	/// <summary>
 	/// Throws if no first-list item has the chosen name. A "done" child already present makes

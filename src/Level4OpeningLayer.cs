@@ -45,6 +45,6 @@ public class Level4OpeningLayer : BaseLayer {
         CreateAttachmentByTexture(cloakBack, "levels/level5/cloak/1_2");
         // Hair uses front and back slots like the coat, so both textures are set together.
         CreateAttachmentByTexture(hair, "levels/level4/hair/hair1_1");
-        CreateAttachmentByTexture(hairBack, "levels/level4/hair/hair1_2");
+        CreateAttachmentByTexture(hairBack, "levels/level4/hair/hair2_1");
     }
 }

@@ -116,8 +116,9 @@ public class MapUI : BaseLayer
 
 	void Update(){
 	
-		// Hit-tests the icons by hand; raycastTarget serves only as the unlocked flag here.
-		if (!isRateUs && Input.GetMouseButtonDown (0)) {
+		// Hit-tests the icons by hand, so the intercept layer is checked here; raycastTarget serves
+		// only as the unlocked flag.
+		if (!isRateUs && GameObject.Find ("Canvas/InterceptLayer") == null && Input.GetMouseButtonDown (0)) {
 			foreach (Image level in levels) {
 
 				if (SingleTon<GameHelper>.Instance.isPointInRect (Input.mousePosition, level, false)) {

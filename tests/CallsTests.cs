@@ -85,8 +85,9 @@ public class CallsTests : GameTest
         Vector2 o = Vector2.zero, right = new Vector2(1, 0), up = new Vector2(0, 1), down = new Vector2(0, -1);
         Assert.True(h.judgeClockWise(right, down, o) && h.judgeClockWise(up, up, o) && !h.judgeClockWise(right, up, o));
         Assert.True(h.judgeClockWise(new Vector2(3, 1), new Vector2(1, 1), new Vector2(2, 2)), "angles around the centre");
-        Assert.Equal(new[] { -90, 90, 90 }, new[] { h.getRealAngel(right, down, o), h.getRealAngel(right, up, o),
-            h.getRealAngel(right, down, o, GameHelper.Angles.Angle180) }.Select(a => (int)System.Math.Round(a)));
+        Assert.Equal(new[] { -90, 90, 90, -90 }, new[] { h.getRealAngel(right, down, o), h.getRealAngel(right, up, o),
+            h.getRealAngel(right, down, o, GameHelper.Angles.Angle180),
+            h.getRealAngel(new Vector2(3, 1), new Vector2(1, 1), new Vector2(2, 2)) }.Select(a => (int)System.Math.Round(a)));
 
         // Both boxes cover 200 x 100 screen pixels around (484, 568): one on the 0.01 canvas, one on a 2D layer.
         BoxCollider2D box = Child(canvas, "box", 100, 0).AddComponent<BoxCollider2D>(), box2D = Child(null, "box", 1, 0).AddComponent<BoxCollider2D>();
@@ -275,7 +276,7 @@ public class CallsTests : GameTest
         foreach (var c in cases) Near(c.target, c.fx.transform.position);
         Assert.Equal(5, shown);
 
-        // DisAppearUI: back to the appear point (then the parent goes), on past the target after a
+        // DisAppearUI: back to the appear point (then it goes, its parent stays), on past the target after a
         // delay, nowhere (None), not at all (disabled).
         cases[0].fx.disAppearAffterEffect = true;
         GameObject holder = cases[0].fx.transform.parent.gameObject;
@@ -287,7 +288,7 @@ public class CallsTests : GameTest
         Assert.True(cases[0].fx.transform.position.x < 1.9f);
         Near(cases[1].target, cases[1].fx.transform.position);
         Engine.Run(0.8f);
-        Assert.True(holder == null);
+        Assert.True(cases[0].fx == null && holder != null);
         Near(1, 1, 3, cases[1].fx);
         foreach (int i in new[] { 3, 4 }) Near(cases[i].target, cases[i].fx.transform.position);
     }

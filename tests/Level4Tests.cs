@@ -53,6 +53,7 @@ public class Level4Tests : GameTest
     public void TreatmentLevel()
     {
         LoadLevel();
+        Assert.Equal("hair2_1", Page("hair1_2"));
         Stroke("towel", "towel");
         Engine.Run(0.5f);
         Assert.Equal(0, Slot("lv4/ice_face").a);

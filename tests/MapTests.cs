@@ -103,6 +103,15 @@ public class MapTests : GameTest
         OpenMap(5, 4);
         Assert.Equal(new List<int> { 4 }, Walk(4));
         Assert.Equal("LoadingScene", Scene);
+
+        // The intercept layer holds off a second tap until the head is there.
+        OpenMap(5, 1);
+        Engine.Tap(Icon(2));
+        Engine.Run(0.3f);
+        Engine.Tap(Icon(4));
+        RunUntilScene("LoadingScene", 3);
+        Assert.Equal(2, AppConfigs.levelNum);
+        Assert.Equal(2, AppConfigs.getHeadLevel());
     }
 
     [Fact]

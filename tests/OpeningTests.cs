@@ -33,7 +33,7 @@ public class OpeningTests : GameTest
         Load("Level4OpeningScene");
         Engine.Run(0.5f);
         SkeletonAnimation andrina = Skeleton("andrina"), ethan = Skeleton("ethan");
-        Assert.Equal(new[] { "1", "1", "1_1", "1_2", "hair1_1", "hair1_2" }, new[] { Tex(andrina, "top"), Tex(andrina, "dress"),
+        Assert.Equal(new[] { "1", "1", "1_1", "1_2", "hair1_1", "hair2_1" }, new[] { Tex(andrina, "top"), Tex(andrina, "dress"),
             Tex(andrina, "coat_1"), Tex(andrina, "coat_2"), Tex(ethan, "hair1_1"), Tex(ethan, "hair1_2") });
         Assert.Equal(0, andrina.skeleton.FindSlot("bag_1").a + ethan.skeleton.FindSlot("lv4/haicao_3").a);
         Assert.Null(GameObject.Find(Lock));
@@ -44,6 +44,8 @@ public class OpeningTests : GameTest
         Assert.Equal("daiji lv4_1", Pose(andrina) + " " + Pose(ethan));
         Assert.StartsWith("Yes, I’m fine.", Line);
         RunUntilScene("Level4", 30);
+        Engine.Run(0.5f);
+        Assert.Contains(UnityEngine.Object.FindObjectOfType<BaseSceneManager>().assets, a => a.url == "bg/lv1.jpg");
         Assert.True(Logged("Play 5"));
         Assert.Equal("lv4_3 moren", Pose(andrina) + " " + Pose(ethan));
         Assert.NotNull(ResManager.Instance.GetAsset("levels/level4/level4_use.xml", ResManager.AssetPath.StreamingAssets));

@@ -260,12 +260,12 @@ namespace DG.Tweening
 
 			//先执行移动效果再隐藏
 			effectTarget.DOMove (disp, tweenTimeDisappear, false).SetEase (easeDisappear).OnComplete (() => {
-				// Destroys the parent of effectTarget, not the object itself, so an effect whose
-				// target has no parent throws here.
+				// Hides the target, then destroys the effect's own object: the target itself or the view
+				// that holds it.
 				if(disAppearAffterEffect)
 				{
 					effectTarget.gameObject.SetActive(false);
-					UnityEngine.Object.Destroy(effectTarget.parent.gameObject);
+					UnityEngine.Object.Destroy(gameObject);
 				}
 			});
 			
