@@ -118,7 +118,7 @@ public class MapUI : BaseLayer
 	
 		// Hit-tests the icons by hand, so the intercept layer is checked here; raycastTarget serves
 		// only as the unlocked flag.
-		if (!isRateUs && GameObject.Find ("Canvas/InterceptLayer") == null && Input.GetMouseButtonDown (0)) {
+		if (!isRateUs && Input.GetMouseButtonDown (0) && GameObject.Find ("Canvas/InterceptLayer") == null) {
 			foreach (Image level in levels) {
 
 				if (SingleTon<GameHelper>.Instance.isPointInRect (Input.mousePosition, level, false)) {
