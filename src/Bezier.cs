@@ -8,8 +8,6 @@ public class Bezier : MonoBehaviour
     /// </summary>
     public static Vector3 BezierCurve(Vector3 P0, Vector3 P1, Vector3 P2, float t)
     {
-        Vector3 B = Vector3.zero;
-        B = (1.0f - t) * (1.0f - t) * P0 + 2.0f * t * (1.0f - t) * P1 + t * t * P2;
-        return B;
+        return (1.0f - t) * (1.0f - t) * P0 + 2.0f * t * (1.0f - t) * P1 + t * t * P2;
     }
 }

@@ -222,7 +222,7 @@ public class Level2Controller : LevelController
 
 		// The texture name is "shape_colour", e.g. stick shape 3 with colour 2 loads
 		// "stick/3_2.png".
-		ResManager.Instance.LoadTexture2DFromStreamingAsset ("levels/level2/" + resName + ".png", new System.Action<Texture2D> ((tt) => {
+		ResManager.Instance.LoadTexture2DFromStreamingAsset ("levels/level2/" + resName + ".png", (tt) => {
 			Sprite sprite = Sprite.Create (tt, new Rect (0, 0, tt.width, tt.height), new Vector2 (0.5f, 0.5f));
 			if (choosName == crystal_color || choosName == crystal_sharpe)
 			{
@@ -239,7 +239,7 @@ public class Level2Controller : LevelController
 				stick.SetNativeSize ();
 				showUGUIParticle ("prefeb/smallParticle", canvas, stick.transform.localPosition);
 			}
-		}),true,true,null,true);
+		},true,true,null,true);
 	}
 
 }

@@ -42,10 +42,10 @@ public class Level3Layer : BaseLayer
         CreateAttachmentByTexture(cloak, "levels/level5/cloak/1_1");
         CreateAttachmentByTexture(cloakBack, "levels/level5/cloak/1_2");
         //魔法棒
-        int stickSharpes = (int)SingleTon<GameConfigs>.Instance.magicData["stickSharpe"];
-        int stickColor = (int)SingleTon<GameConfigs>.Instance.magicData["stickColor"];
-        int crystalSharpes = (int)SingleTon<GameConfigs>.Instance.magicData["crystalSharpe"];
-        int crystalColor = (int)SingleTon<GameConfigs>.Instance.magicData["crystalColor"];
+        int stickSharpes = SingleTon<GameConfigs>.Instance.magicData["stickSharpe"];
+        int stickColor = SingleTon<GameConfigs>.Instance.magicData["stickColor"];
+        int crystalSharpes = SingleTon<GameConfigs>.Instance.magicData["crystalSharpe"];
+        int crystalColor = SingleTon<GameConfigs>.Instance.magicData["crystalColor"];
         CreateAttachmentByTexture(stick, "levels/magicstick/stick/" + stickSharpes + "_" + stickColor);
         CreateAttachmentByTexture(crystal, "levels/magicstick/crystal/" + crystalSharpes + "_" + crystalColor);
     }

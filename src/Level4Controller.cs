@@ -447,8 +447,8 @@ public class Level4Controller : LevelController
 		{
 			// Tweezers get a child image as the grab point, placed near their tip; a held shard is
 			// drawn there and collisions use a circle around it.
-			Image triggerPos = (Image)Resources.Load<Image>("prefeb/normalImage");
-			triggerPos = (Image)GameObject.Instantiate(triggerPos);
+			Image triggerPos = Resources.Load<Image>("prefeb/normalImage");
+			triggerPos = GameObject.Instantiate(triggerPos);
 			triggerPos.transform.SetParent(moveSprite.transform);
 			triggerPos.transform.localScale = Vector3.one;
 			triggerPos.transform.localPosition = new Vector3(-18, 66, 0);

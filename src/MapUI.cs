@@ -106,7 +106,7 @@ public class MapUI : BaseLayer
 
 	protected Particle2DSystem showUnityParticle(string path, Transform parent, Vector3 postion){
 		Particle2DSystem item = Resources.Load<Particle2DSystem> (path);
-		item = Instantiate (item) as Particle2DSystem;
+		item = Instantiate (item);
 		item.transform.SetParent(parent);
 		item.transform.localScale = Vector3.one;
 		item.transform.localPosition = postion;

@@ -23,8 +23,7 @@ public class MyAudioManager : AudioManager
         // Nothing starts while a clip is still playing, and at least two names are needed.
         if (!randomSound.isPlaying && names != null && names.Length > 1)
         {
-            int lenth = names.Length;
-            int randomNow = UnityEngine.Random.Range(0, lenth);
+            int randomNow = UnityEngine.Random.Range(0, names.Length);
             AudioClip clip = Resources.Load<AudioClip>(names[randomNow]);
             if (clip != null)
             {
@@ -42,8 +41,7 @@ public class MyAudioManager : AudioManager
         // At least two names are needed; a single name plays nothing.
         if (names != null && names.Length > 1)
         {
-            int lenth = names.Length;
-            int randomNow = UnityEngine.Random.Range(0, lenth);
+            int randomNow = UnityEngine.Random.Range(0, names.Length);
             this.PlaySoundEffect(names[randomNow]);
         }
     }

@@ -67,7 +67,7 @@ public class PearlGame : BasePopManager
 
         Sequence seq = DOTween.Sequence();
         seq.Append(arrow.transform.DOBlendableLocalMoveBy(new Vector3(0, 15, 0), 0.5f));
-        seq.Append(arrow.transform.DOBlendableLocalMoveBy(new Vector3(0, -15, 0), 0.5f)).SetLoops(-1); ;
+        seq.Append(arrow.transform.DOBlendableLocalMoveBy(new Vector3(0, -15, 0), 0.5f)).SetLoops(-1);
         seq.Play();
 
         Vector3 oldPosition = hand.transform.localPosition;
@@ -175,10 +175,9 @@ public class PearlGame : BasePopManager
             hand.enabled = true;
             if (leafIndex == 0)
             {
-                Vector3 oldposs = hand.transform.localPosition;
                 Sequence seq = DOTween.Sequence();
                 seq.Append(hand.transform.DOBlendableLocalMoveBy(new Vector3(-15, 0, 0), 0.8f));
-                seq.Append(hand.transform.DOBlendableLocalMoveBy(new Vector3(15, 0, 0), 0.8f)).SetLoops(-1); ;
+                seq.Append(hand.transform.DOBlendableLocalMoveBy(new Vector3(15, 0, 0), 0.8f)).SetLoops(-1);
                 seq.Play();
             }
             listener = EventTriggerListener.Get(leaves[leafIndex].gameObject);
@@ -222,7 +221,7 @@ public class PearlGame : BasePopManager
         listener.OnClick -= OnOilClicked;
         Sequence seq = DOTween.Sequence();
         seq.Append(oil.transform.DOBlendableLocalMoveBy(new Vector3(0, 100, 0), 0.5f));
-        seq.Append(oil.transform.DOBlendableLocalMoveBy(new Vector3(150, 0, 0), 0.5f)).OnComplete(WaterIn); ;
+        seq.Append(oil.transform.DOBlendableLocalMoveBy(new Vector3(150, 0, 0), 0.5f)).OnComplete(WaterIn);
         seq.Play();
     }
 
@@ -241,7 +240,7 @@ public class PearlGame : BasePopManager
                 di.enabled = false;
                 Sequence seq = DOTween.Sequence();
                 seq.Append(oil.transform.DOBlendableLocalMoveBy(new Vector3(-150, 0, 0), 0.5f));
-                seq.Append(oil.transform.DOBlendableLocalMoveBy(new Vector3(0, -100, 0), 0.5f)).OnComplete(OilDone); ;
+                seq.Append(oil.transform.DOBlendableLocalMoveBy(new Vector3(0, -100, 0), 0.5f)).OnComplete(OilDone);
                 seq.Play();
             }
             else

@@ -181,8 +181,7 @@ namespace DG.Tweening
 		/// <returns>The target position.</returns>
 		Vector3 getTargetPosition ()
 		{
-			Vector3 result = effectTarget.position;
-			Vector3 targetPos = result;
+			Vector3 targetPos = effectTarget.position;
 			switch (targetType) {
 			case TargetType.CURRENT:
 				targetPos = effectTarget.position;
@@ -230,9 +229,8 @@ namespace DG.Tweening
 				
 				// Overshoots by 10% of the travel vector, then settles. For example, a move from
 				// (0,0) to (0,5) goes past to (0,5.5) in 0.2 s and comes back in 0.1 s.
-				Vector3 backPos = m_targetPos;
 				Vector3 v3 =  m_targetPos - m_appearPos;
-				backPos = m_targetPos + new Vector3(v3.x*0.1f,v3.y*0.1f,0);
+				Vector3 backPos = m_targetPos + new Vector3(v3.x*0.1f,v3.y*0.1f,0);
 				Sequence mySequence = DOTween.Sequence ();
 
 				mySequence.Append(effectTarget.DOMove (m_targetPos, tweenTime, false).SetEase(easeShow)).
