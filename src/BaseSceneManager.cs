@@ -27,7 +27,7 @@ public class BaseSceneManager : MonoBehaviour {
     /// </summary>
     private static ResManager.Asset[] cacheAssets = null;
 
-    List<DynamicAsset> textList = new List<DynamicAsset>();
+    List<DynamicAsset> dynamicAssetList = new List<DynamicAsset>();
 
     public ResManager.Asset[] assets {
         get { return allAssets; }
@@ -83,8 +83,8 @@ public class BaseSceneManager : MonoBehaviour {
     /// </summary>
     private void CacheLoaded(ResManager.Asset[] assets = null) {
         if (assets != null && assets.Length > 0) {
-            foreach (var ass in assets) {
-                ass.cached = true;
+            foreach (var asset in assets) {
+                asset.cached = true;
             }
         }
 
@@ -152,14 +152,14 @@ public class BaseSceneManager : MonoBehaviour {
         if (showObject != null && showObject.Length > 0) {
             foreach (GameObject obj in showObject) {
                 if (obj != null) {
-                    // Overwritten on each pass; textList collects all of them, and since it is
+                    // Overwritten on each pass; dynamicAssetList collects all of them, and since it is
                     // never cleared, a second call adds duplicates.
                     preloadDyAssets = obj.GetComponentsInChildren<DynamicAsset>();
 
-                    textList.AddRange(preloadDyAssets);
+                    dynamicAssetList.AddRange(preloadDyAssets);
                 }
             }
-            preloadDyAssets = textList.ToArray();
+            preloadDyAssets = dynamicAssetList.ToArray();
         }
     }
 
@@ -168,8 +168,8 @@ public class BaseSceneManager : MonoBehaviour {
      */
     private void CleanAssetCache() {
         if (isCleanCache && cacheAssets != null && cacheAssets.Length > 0) {
-            foreach (var ass in cacheAssets) {
-                ass.cached = false;
+            foreach (var asset in cacheAssets) {
+                asset.cached = false;
             }
         }
     }

@@ -77,7 +77,7 @@ internal class GameHelper : SingleTon<GameHelper>
     /// <summary>
     /// judge the angle and balance the angle if not coincidence
     /// </summary>
-    public float getRealAngel(Vector2 begin, Vector2 end, Vector2 center, Angles angles = Angles.Angle360)
+    public float getRealAngle(Vector2 begin, Vector2 end, Vector2 center, Angles angles = Angles.Angle360)
     {
         // Vector2.Angle is unsigned (0 to 180); begin and end are taken relative to center.
         float angle = Vector2.Angle(begin - center, end - center);

@@ -153,13 +153,13 @@ public class Level3Controller : LevelController
         }
         else if (choosName == "spoon")
         {
-            Canvas setSort = moveSprite.GetComponent<Canvas>();
-            if (setSort == null)
+            Canvas sortCanvas = moveSprite.GetComponent<Canvas>();
+            if (sortCanvas == null)
             {
-                setSort = moveSprite.gameObject.AddComponent<Canvas>();
-                setSort.overrideSorting = true;
-                setSort.sortingLayerName = "Default";
-                setSort.sortingOrder = 20;
+                sortCanvas = moveSprite.gameObject.AddComponent<Canvas>();
+                sortCanvas.overrideSorting = true;
+                sortCanvas.sortingLayerName = "Default";
+                sortCanvas.sortingOrder = 20;
             }
             if (progressBar.enabled == false)
             {
@@ -355,7 +355,7 @@ public class Level3Controller : LevelController
     /// </summary>
     protected override void OnLoadedComplete()
     {
-        dn = scrollView1.transform.localPosition;
+        scrollViewPosition = scrollView1.transform.localPosition;
         scrollView1.setItemEnabled(4, false);
         scrollView1.getItems()[4].GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f, 1);
     }

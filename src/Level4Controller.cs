@@ -35,7 +35,7 @@ public class Level4Controller : LevelController
 	private Spine.Slot faceIce;
 	private Spine.Slot[] dirties;
 	private Spine.Slot[] ices;
-	private Spine.Slot[] seaweeds;
+	private Spine.Slot[] seaweedSlots;
 	private Spine.Slot[] hurts;
 	private Collider2D curCollider;
 	private int total;
@@ -58,7 +58,7 @@ public class Level4Controller : LevelController
 		// hands indexed 0..2 below.
 		dirties = new Spine.Slot[3];
 		ices = new Spine.Slot[3];
-		seaweeds = new Spine.Slot[3];
+		seaweedSlots = new Spine.Slot[3];
 		hurts = new Spine.Slot[3];
 		hair = ethan.skeleton.FindSlot("hair1_1");
 		hairBack = ethan.skeleton.FindSlot("hair1_2");
@@ -73,10 +73,10 @@ public class Level4Controller : LevelController
 		}
 		for (int i = 0; i < 3; i++)
 		{
-			seaweeds[i] = ethan.skeleton.FindSlot("lv4/haicao_" + (i + 1));
+			seaweedSlots[i] = ethan.skeleton.FindSlot("lv4/haicao_" + (i + 1));
 			// Seaweed on the skin starts hidden and becomes visible only when a seaweed is dropped
 			// on a wound.
-			seaweeds[i].a = 0f;
+			seaweedSlots[i].a = 0f;
 		}
 		for (int i = 0; i < 3; i++)
 		{
@@ -327,7 +327,7 @@ public class Level4Controller : LevelController
 			// two seconds later.
 			int index = SingleTon<CollisionManager>.Instance.getColliderIndex(curCollider) - 1;
 			removeCollider(curCollider);
-			seaweeds[index].a = 1f;
+			seaweedSlots[index].a = 1f;
 			StartCoroutine(Cure(index));
 		}
 	}
@@ -354,7 +354,7 @@ public class Level4Controller : LevelController
 	{
 		int index = int.Parse(drag.name) - 1;
 		// Nonzero alpha means the drop did not land on a wound, so the plate stays slid in.
-		if (seaweeds[index].a != 0)
+		if (seaweedSlots[index].a != 0)
 		{
 			drag.GetComponent<CollisionTriggerTool>().removeIndicators();
 			seaweedPlate.DOLocalMove(oldPosition + new Vector3(-400, 0), 0.8f);
@@ -364,7 +364,7 @@ public class Level4Controller : LevelController
 	{
 		int index = int.Parse(drag.name) - 1;
 		seaWeeds[index].GetComponent<Image>().color = new Color(1, 1, 1, 1);
-		seaweeds[index].a = 0;
+		seaweedSlots[index].a = 0;
 		if (hands[index].enabled)
 		{
 			hands[index].enabled = false;
@@ -385,7 +385,7 @@ public class Level4Controller : LevelController
 	void OnTweenOverAction(UGUIDrag drag)
 	{
 		int index = int.Parse(drag.name) - 1;
-		seaweeds[index].a = 1;
+		seaweedSlots[index].a = 1;
 		seaWeeds[index].GetComponent<Image>().color = new Color(1, 1, 1, 0);
 		seaweedPlate.transform.DOKill();
 		seaweedPlate.transform.DOLocalMove(oldPosition + new Vector3(400, 0), 0.1f);
@@ -398,7 +398,7 @@ public class Level4Controller : LevelController
 		seaWeeds[index].enabled = true;
 		hands[index].enabled = true;
 		hurts[index].a = 0;
-		CreateAttachmentByTexture(seaweeds[index], "levels/level4/seaweed2");
+		CreateAttachmentByTexture(seaweedSlots[index], "levels/level4/seaweed2");
 	}
 	void OnSeaweedClicked(GameObject go, UnityEngine.EventSystems.PointerEventData eventData)
 	{

@@ -45,13 +45,13 @@ public class Level6OpeningUI : LevelOpeningUI
     /// </summary>
     protected ParticleSystem showUnityParticle(string path, Transform parent, Vector3 postion)
     {
-        var par1 = Resources.Load<ParticleSystem>(path);
-        par1 = Object.Instantiate(par1);
-        par1.transform.SetParent(parent);
-        par1.transform.localScale = Vector3.one;
-        par1.transform.localPosition = postion;
-        par1.Play();
-        return par1;
+        var particle = Resources.Load<ParticleSystem>(path);
+        particle = Object.Instantiate(particle);
+        particle.transform.SetParent(parent);
+        particle.transform.localScale = Vector3.one;
+        particle.transform.localPosition = postion;
+        particle.Play();
+        return particle;
     }
 
     /// <summary>

@@ -60,7 +60,7 @@ public class LevelController : BaseLayer
     /// 放大区域
     /// </summary>
     public Transform collisionLayer;
-	protected Vector3 dn;
+	protected Vector3 scrollViewPosition;
 	private bool isScaled;
 
     /// <summary>
@@ -131,10 +131,10 @@ public class LevelController : BaseLayer
         base.Start();
 
         //绑定选择控件的列表事件
-        Transform collider1 = transform.Find("scroll1");
-        if (collider1)
+        Transform scroll1 = transform.Find("scroll1");
+        if (scroll1)
         {
-            scrollView1 = collider1.GetComponent<TouchScrollRect>();
+            scrollView1 = scroll1.GetComponent<TouchScrollRect>();
             scrollView1.clickEvent = this.onFirstChooseClicked;
             scrollView1.dragBeginEvent = this.onFirstScrollViewDragBegan;
             scrollView1.dragEndEvent = this.onScrollViewDragEnded;
@@ -143,10 +143,10 @@ public class LevelController : BaseLayer
          
         }
         //绑定选择图片的列表事件
-        Transform collider2 = transform.Find("scroll2");
-        if (collider2)
+        Transform scroll2 = transform.Find("scroll2");
+        if (scroll2)
         {
-            scrollView2 = collider2.GetComponent<TouchScrollRect>();
+            scrollView2 = scroll2.GetComponent<TouchScrollRect>();
             scrollView2.clickEvent = this.onSecondChooseClicked;
             scrollView2.dragBeginEvent = this.onSecondScrollViewDragBegan;
             scrollView2.dragEndEvent = this.onScrollViewDragEnded;
@@ -156,7 +156,7 @@ public class LevelController : BaseLayer
             scrollView2.tipName = "prefeb/tip";
 
             //scroll2的返回按钮
-            Transform backBtn = collider2.Find("back");
+            Transform backBtn = scroll2.Find("back");
             if (backBtn)
             {
                 backBtn.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(this.onBackClicked);
@@ -170,23 +170,23 @@ public class LevelController : BaseLayer
         mapBtn = Resources.Load<UnityEngine.UI.Button>("prefeb/map");
         mapBtn = Instantiate(mapBtn);
         mapBtn.GetComponent<UITouchScale>().onTouchClick.AddListener(onMapClicked);
-        RectTransform btnTransfrom3 = mapBtn.GetComponent<RectTransform>();
-        btnTransfrom3.SetParent(canv.transform);
-        btnTransfrom3.localScale = Vector3.one;
+        RectTransform mapTransform = mapBtn.GetComponent<RectTransform>();
+        mapTransform.SetParent(canv.transform);
+        mapTransform.localScale = Vector3.one;
         // Zeroes only the z of the local position so the button sits in the canvas plane, keeping
         // x and y as they were.
-        btnTransfrom3.localPosition -= new Vector3(0, 0, btnTransfrom3.localPosition.z);
+        mapTransform.localPosition -= new Vector3(0, 0, mapTransform.localPosition.z);
         // Anchored offsets: the map button sits 20 units in, and the next button 100 units further
         // down at -120.
-        btnTransfrom3.anchoredPosition = new Vector3(-20, -20, 0);
+        mapTransform.anchoredPosition = new Vector3(-20, -20, 0);
         nextBtn = Resources.Load<UnityEngine.UI.Button>("prefeb/next");
         nextBtn = Instantiate(nextBtn);
         nextBtn.GetComponent<UITouchScale>().onTouchClick.AddListener(onNextClicked);
-        RectTransform btnTransfrom2 = nextBtn.GetComponent<RectTransform>();
-        btnTransfrom2.SetParent(canv.transform);
-        btnTransfrom2.localScale = Vector3.one;
-        btnTransfrom2.localPosition -= new Vector3(0, 0, btnTransfrom2.localPosition.z);
-        btnTransfrom2.anchoredPosition = new Vector3(-20, -120, 0);
+        RectTransform nextTransform = nextBtn.GetComponent<RectTransform>();
+        nextTransform.SetParent(canv.transform);
+        nextTransform.localScale = Vector3.one;
+        nextTransform.localPosition -= new Vector3(0, 0, nextTransform.localPosition.z);
+        nextTransform.anchoredPosition = new Vector3(-20, -120, 0);
 
 
 		// setNextVisibled reads nextBtn, so it must come after nextBtn is created; the next button
@@ -202,9 +202,9 @@ public class LevelController : BaseLayer
 
         if (scrollView1)
         {
-			// dn is the list's rest position; every show and hide tween is an offset from it, and
-			// scrollView2 uses the same base, so both lists must share that local position.
-			dn = scrollView1.transform.localPosition;
+			// scrollViewPosition is the list's rest position; every show and hide tween is an offset
+			// from it, and scrollView2 uses the same base, so both lists must share that local position.
+			scrollViewPosition = scrollView1.transform.localPosition;
             this.showFirstScrollView();
         }
     }
@@ -376,7 +376,7 @@ public class LevelController : BaseLayer
     {
 	
         //根据列表的item,绑定后续控件待拖动创建时的精灵
-        Sprite sprite = getSceondViewSprite(index);
+        Sprite sprite = getSecondViewSprite(index);
         // The return value decides whether the drag image is destroyed after its first hit on a
         // collider.
         bool isonce = SecondIsOnceTouch(index);
@@ -398,7 +398,7 @@ public class LevelController : BaseLayer
     /// <summary>
     /// 下层关卡进入时绑定具体逻辑需要的子Image
     /// </summary>
-    protected virtual Sprite getSceondViewSprite(int index) { return null; }
+    protected virtual Sprite getSecondViewSprite(int index) { return null; }
 	protected virtual bool FirstIsOnceTouch(int index) {return true;}
     protected virtual bool SecondIsOnceTouch(int index) { return true; }
 	protected virtual void FirstItemArea(){}
@@ -538,8 +538,9 @@ public class LevelController : BaseLayer
     protected void showFirstScrollView()
     {
 		AudioManager.Instance.PlaySoundEffect("UI/side_bar_open");
-		// Showing slides right of dn by 138 over 0.8 s; hiding slides left by 138 over 0.4 s.
-		scrollView1.transform.DOLocalMove(dn + new Vector3(scrollOffset, 0, 0), 0.8f);
+		// Showing slides right of scrollViewPosition by 138 over 0.8 s; hiding slides left by 138
+		// over 0.4 s.
+		scrollView1.transform.DOLocalMove(scrollViewPosition + new Vector3(scrollOffset, 0, 0), 0.8f);
 
     }
     protected void showSecondScrollView()
@@ -548,7 +549,7 @@ public class LevelController : BaseLayer
         // Content starts scrolled to its far end, content height minus viewport height, then
         // scrolls back to zero after the slide in, showing the whole list in passing.
         scrollView2.content.anchoredPosition = new Vector3(0,scrollView2.content.sizeDelta.y-scrollView2.viewport.sizeDelta.y);
-        scrollView2.transform.DOLocalMove(dn + new Vector3(scrollOffset, 0, 0), 0.8f).OnComplete(()=>
+        scrollView2.transform.DOLocalMove(scrollViewPosition + new Vector3(scrollOffset, 0, 0), 0.8f).OnComplete(()=>
             {
                 scrollView2.content.DOAnchorPos(Vector2.zero, 0.5f);
             });
@@ -557,11 +558,11 @@ public class LevelController : BaseLayer
     }
     protected void hideFirstScrollView()
     {
-		scrollView1.transform.DOLocalMove(dn + new Vector3(-scrollOffset, 0, 0), 0.4f);
+		scrollView1.transform.DOLocalMove(scrollViewPosition + new Vector3(-scrollOffset, 0, 0), 0.4f);
     }
     protected void hideSecondScrollView()
     {
-        scrollView2.transform.DOLocalMove(dn + new Vector3(-scrollOffset, 0, 0), 0.4f);
+        scrollView2.transform.DOLocalMove(scrollViewPosition + new Vector3(-scrollOffset, 0, 0), 0.4f);
         
 
     }

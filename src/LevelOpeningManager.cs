@@ -8,7 +8,7 @@ public class LevelOpeningManager : BaseSceneManager {
     /// Selects the destination in AfterCacheLoaded: "levels" loads the level scene, any other value
     /// the map.
     /// </summary>
-    protected string jName = "levels";
+    protected string nextScene = "levels";
     protected override void Start() {
         base.Start();
         SingleTon<NotificationCenter>.Instance.AddNotificationEvent("OnSceneDone", OnSceneDone);
@@ -29,10 +29,10 @@ public class LevelOpeningManager : BaseSceneManager {
 
     private void Go2Map(Notification no) 
 	{
-        // Also unsubscribed first; setting jName before loading makes AfterCacheLoaded go to the
+        // Also unsubscribed first; setting nextScene before loading makes AfterCacheLoaded go to the
         // map.
         SingleTon<NotificationCenter>.Instance.RemoveNotificationEvent("Go2Map", Go2Map);
-        jName = "map";
+        nextScene = "map";
         string[] mapUrls = new string[] { "map/map.xml", "SpineRes/map/skeleton.png" };
         ResManager.AssetType[] mapTypes = new ResManager.AssetType[] { ResManager.AssetType.Sprites, ResManager.AssetType.Texture2D };
         loadNextCache(mapUrls, mapTypes);
@@ -41,7 +41,7 @@ public class LevelOpeningManager : BaseSceneManager {
     protected override void AfterCacheLoaded()
     {
         base.AfterCacheLoaded();
-        if(jName == "levels")
+        if(nextScene == "levels")
         {
             // levelNum counts from 1 and LevelScenes from 0, e.g. level 5 loads LevelScenes[4].
             SceneManager.LoadScene(MyScenesConfigs.LevelScenes[AppConfigs.levelNum - 1]);

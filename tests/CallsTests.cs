@@ -85,9 +85,9 @@ public class CallsTests : GameTest
         Vector2 o = Vector2.zero, right = new Vector2(1, 0), up = new Vector2(0, 1), down = new Vector2(0, -1);
         Assert.True(h.judgeClockWise(right, down, o) && h.judgeClockWise(up, up, o) && !h.judgeClockWise(right, up, o));
         Assert.True(h.judgeClockWise(new Vector2(3, 1), new Vector2(1, 1), new Vector2(2, 2)), "angles around the centre");
-        Assert.Equal(new[] { -90, 90, 90, -90 }, new[] { h.getRealAngel(right, down, o), h.getRealAngel(right, up, o),
-            h.getRealAngel(right, down, o, GameHelper.Angles.Angle180),
-            h.getRealAngel(new Vector2(3, 1), new Vector2(1, 1), new Vector2(2, 2)) }.Select(a => (int)System.Math.Round(a)));
+        Assert.Equal(new[] { -90, 90, 90, -90 }, new[] { h.getRealAngle(right, down, o), h.getRealAngle(right, up, o),
+            h.getRealAngle(right, down, o, GameHelper.Angles.Angle180),
+            h.getRealAngle(new Vector2(3, 1), new Vector2(1, 1), new Vector2(2, 2)) }.Select(a => (int)System.Math.Round(a)));
 
         // Both boxes cover 200 x 100 screen pixels around (484, 568): one on the 0.01 canvas, one on a 2D layer.
         BoxCollider2D box = Child(canvas, "box", 100, 0).AddComponent<BoxCollider2D>(), box2D = Child(null, "box", 1, 0).AddComponent<BoxCollider2D>();
