@@ -639,7 +639,7 @@ public class LevelController : BaseLayer
 			return;
 		}
 		content.DOScale(1,0.3f);
-		content.DOLocalMove(new Vector3(0,0,0),0.3f).OnComplete(()=>
+		content.DOLocalMove(Vector3.zero,0.3f).OnComplete(()=>
 		{
 			// isScaled clears only after the move back ends, so setScale during that 0.3 s does
 			// nothing.
